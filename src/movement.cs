@@ -270,12 +270,11 @@ public class movement : MonoBehaviour, IUnityAdsListener
     }
 
     /// <summary>
-    /// Any finished ad sets secondTimeLife, including the interstitial shown on pause, since
-    /// placementId is not checked.
+    /// Only a finished rewarded video sets secondTimeLife; the interstitial shown on pause does not.
     /// </summary>
     public void OnUnityAdsDidFinish(string placementId, ShowResult showResult)
     {
-        if (showResult == ShowResult.Finished)
+        if (showResult == ShowResult.Finished && placementId == rewardVideoAd)
         {
             secondTimeLife = true;
         }

@@ -103,10 +103,10 @@ public class jobs
         run("click play", "frames 250");
         var output = new StringWriter();
         System.Console.SetOut(output);
-        Assert.Contains("PLAY", run("click stop"));
+        Assert.Contains("music off | PLAY", run("click stop"));
         Assert.Contains("ad: interstitial", output.ToString());
         var paused = run("frames 60");
-        Assert.Contains("PLAY", paused);
+        Assert.Contains("music off | PLAY", paused);
         Assert.DoesNotContain("obs1", paused);
         Assert.Contains("music on | STOP", run("click stop", "frames 60"));
         Assert.Contains("obs1", run("frames 60"));
