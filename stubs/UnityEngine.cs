@@ -131,8 +131,9 @@ namespace UnityEngine
         {
             Time.deltaTime = seconds * Time.timeScale;
             var behaviours = scene.Where(g => g.activeSelf).SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
-            foreach (var b in behaviours.Where(started.Add).ToList())
-                Call(b, "Start");
+            foreach (var b in behaviours)
+                if (started.Add(b))
+                    Call(b, "Start");
             foreach (var b in behaviours)
                 Call(b, "Update");
             clock += Time.deltaTime;
