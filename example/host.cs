@@ -94,13 +94,13 @@ public static class host
         return g;
     }
 
+    static readonly Touch[] tap = { new Touch { phase = TouchPhase.Began } };
+
     /// <summary>Runs one command, then says what the screen shows.</summary>
     public static string run(string line)
     {
         var word = line.Trim().Split(' ');
         int frames = 1;
-        float tilt = 0;
-        var ci = CultureInfo.InvariantCulture;
         switch (word[0])
         {
             case "frames" when word.Length == 2 && int.TryParse(word[1], out frames):
@@ -112,9 +112,9 @@ public static class host
                 Input.keys.Add(KeyCode.Escape);
                 break;
             case "tap":
-                Input.touches = new[] { new Touch { phase = TouchPhase.Began } };
+                Input.touches = tap;
                 break;
-            case "tilt" when word.Length == 2 && float.TryParse(word[1], NumberStyles.Float, ci, out tilt):
+            case "tilt" when word.Length == 2 && float.TryParse(word[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var tilt):
                 Input.acceleration = new Vector3(tilt, 0, 0);
                 break;
             case "hit" when word.Length == 2:
@@ -129,7 +129,7 @@ public static class host
                 if (b == null)
                     return "no button " + word[1] + " shown";
                 EventSystem.current.hovered = b.gameObject;
-                Input.touches = new[] { new Touch { phase = TouchPhase.Began } };
+                Input.touches = tap;
                 b.onClick.Invoke();
                 break;
             default:
