@@ -75,6 +75,8 @@ public class movement : MonoBehaviour, IUnityAdsListener
     {
         if (Input.GetKeyDown(KeyCode.Escape))
         {
+            // Leaving while paused must not carry the zero timeScale into the next game.
+            Time.timeScale = 1;
             SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex - 1);
         }       
         // With startFrom 3 and decre 1 the label shows 4, 3, 2 and 1, then "G0!" for about one
@@ -245,6 +247,10 @@ public class movement : MonoBehaviour, IUnityAdsListener
             reRight.sharedMaterial = material[0];
             reGround.sharedMaterial = material[1];
         }
+    }
+    private void OnDestroy()
+    {
+        Advertisement.RemoveListener(this);
     }
     public void OnUnityAdsReady(string placementId)
     {

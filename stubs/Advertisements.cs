@@ -20,6 +20,7 @@ namespace UnityEngine.Advertisements
         static List<IUnityAdsListener> listeners = new List<IUnityAdsListener>();
 
         public static void AddListener(IUnityAdsListener listener) => listeners.Add(listener);
+        public static void RemoveListener(IUnityAdsListener listener) => listeners.Remove(listener);
         public static void Initialize(string gameId, bool testMode) => isInitialized = true;
         public static bool IsReady() => isInitialized;
         public static bool IsReady(string placementId) => isInitialized;

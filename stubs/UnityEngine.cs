@@ -116,8 +116,11 @@ namespace UnityEngine
         internal static List<(MonoBehaviour b, string method, double due, float rate)> invokes = new List<(MonoBehaviour, string, double, float)>();
         static HashSet<MonoBehaviour> started = new HashSet<MonoBehaviour>();
 
+        /// <summary>Unloads the running scene, calling OnDestroy on its behaviours, then builds the next.</summary>
         public static void Load(int buildIndex)
         {
+            foreach (var b in scene.SelectMany(g => g.components).OfType<MonoBehaviour>().ToList())
+                Call(b, "OnDestroy");
             scene.Clear();
             invokes.Clear();
             active = buildIndex;

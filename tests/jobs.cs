@@ -151,5 +151,7 @@ public class jobs
     public void escape_in_the_game_goes_back_to_the_menu()
     {
         Assert.StartsWith("high score", run("click play", "frames 10", "escape"));
+        run("click play", "frames 10", "click stop", "escape", "click play");
+        Assert.StartsWith("3 |", run("frames 60"));
     }
 }
