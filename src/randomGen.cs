@@ -27,15 +27,15 @@ public class randomGen : MonoBehaviour
     void generateObs()
     {
         // The x and y ranges place each obstacle along its own edge of the play area.
-        float req1x = Random.Range(-4.57f, 4.48f);
-        float req1y = Random.Range(0.4f, 3.6f);
-        float req2z = Random.Range(0.4f, 3.6f);
-        float req2x = Random.Range(-4.57f, 4.48f);
+        float topX = Random.Range(-4.57f, 4.48f);
+        float leftY = Random.Range(0.4f, 3.6f);
+        float rightY = Random.Range(0.4f, 3.6f);
+        float bottomX = Random.Range(-4.57f, 4.48f);
 
-        vt = new Vector3(req1x, 5.53f, 0.01f);
-        vl = new Vector3(-6.97f, req1y, -0.025f);
-        vr = new Vector3(6.21f, req2z, -0.025f);
-        vb = new Vector3(req2x, -1.9f, 0.009f);
+        vt = new Vector3(topX, 5.53f, 0.01f);
+        vl = new Vector3(-6.97f, leftY, -0.025f);
+        vr = new Vector3(6.21f, rightY, -0.025f);
+        vb = new Vector3(bottomX, -1.9f, 0.009f);
 
         Instantiate(g1, vt, g1.transform.rotation);
         Instantiate(g2, vl, g2.transform.rotation);
