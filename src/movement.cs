@@ -129,8 +129,7 @@ public class movement : MonoBehaviour, IUnityAdsListener
         if(collision.gameObject.CompareTag("obs1") || collision.gameObject.CompareTag("obs2") || collision.gameObject.CompareTag("obs3") || collision.gameObject.CompareTag("obs4"))
         {
             gamestater.text = "GameOver";
-            startGame highScore = new startGame();
-            highScore.points(p);
+            new startGame().points(p);
             FindObjectOfType<gManager>().EndGame();
             gm.Stop();
             jumpSpeed = 0;
